@@ -271,6 +271,7 @@ public class ControlScript : MonoBehaviour
 		// keeps both the same for the title and colour choices below.
 		currentVehicleStatic = currentVehicle;
 
+		GameThrive.Init("<gamethrive-app-id>", "<google-project-number>", HandleNotification);
 		if ( !PlayerPrefs.HasKey("Notifications") ) {
 			PlayerPrefs.SetString("Notifications", "Enabled");
 			GameThrive.SendTag("Notifications", "Enabled");
@@ -2151,6 +2152,7 @@ public class ControlScript : MonoBehaviour
 					// it does not exist yet, nothing below runs this pass, and it is tried again
 					// on the next one.
 					newVehicle = GameObject.FindGameObjectWithTag("PlayerCar");
+					if ( newVehicle == null ) { vehicle = null; }
 					vehicleColour = Color.white;
 				}
 				if ( newVehicle != null ) {

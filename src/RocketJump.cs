@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class RocketJump : MonoBehaviour
+{
+	public Transform target;
+}
