@@ -4,7 +4,8 @@ using UnityEngine;
 // The host's part: builds, in code, the scene that the free edition ships with. It holds just the
 // objects that the game looks up, with blank placeholders for art. A path "A/B" makes B a child
 // of A; a leading '-' on a name starts it inactive; after '#' come its widgets and parts:
-// L label, B button, S sprite, P panel, C collider, R renderer (R2 with two materials).
+// L label, B button, S sprite, P panel, C collider, R renderer (R2 with two materials); after
+// '=' comes the label's text.
 public static class Scene
 {
 	// The inspector values of this build's ControlScript (another edition); run on every build.
@@ -24,18 +25,19 @@ public static class Scene
 		"-InGame/ResetButton", "-InGame/MenuButton", "-InGame/CameraButton", "-InGame/-TankFireButton", "-InGame/-TankTutorial",
 		"-GameOver/FailedReason/Label#L", "-GameOver/TotalScoreText/Label#L", "-GameOver/HighScoreText/Label#L",
 		"-GameOver/RetryButton", "-GameOver/-RetryButtonFree", "-GameOver/IASBG", "-PremiumPopup",
-		"-Stats/StatsLabel1#L", "-Stats/CoinWins#L", "-Stats/CoinBest#L", "-FAQ/FAQList/Scroll View#P",
+		"-Stats/StatsLabel1#L=Favourite Vehicle:\nRWD Car", "-Stats/CoinWins#L", "-Stats/CoinBest#L", "-FAQ/FAQList/Scroll View#P",
 		"-OnlineLobby/GarageButton/VehicleName#L", "-OnlineLobby/GarageButton/-Vehicles", "-DailyLoginPopup", "-UpdatesPopup",
 		"-OnlineGarage/VehicleName/Label#L", "-OnlineGarage/-PadlockBG/BuyLabel#L", "-OnlineGarage/-UpgradesLocked", "-OnlineGarage/-ColourChange",
 		"-OnlineGarage/VehicleStats/Scroll View/Acceleration#L", "-OnlineGarage/VehicleStats/Scroll View/TopSpeed#L",
 		"-OnlineGarage/VehicleStats/Scroll View/Handling#L", "-OnlineGarage/-PurchasePopup/Title#L", "-OnlineGarage/-PurchasePopup/Message#L",
-		"-OnlineGarage/-AppearancePopup/-NotEnoughCreditsLabel", "-OnlineGarage/-TuningPopup/-NotEnoughCreditsLabel",
+		"-OnlineGarage/-AppearancePopup/-NotEnoughCreditsLabel#L=Not enough credits",
+		"-OnlineGarage/-TuningPopup/-NotEnoughCreditsLabel#L=Not enough credits",
 		"-ErrorPopup/ErrorCode#L", "-ErrorPopup/ErrorMessage#L", "-DisconnectPopup", "-PhotonController",
 		"-PingLabel", "-FPSLabel#L", "-PlayerList", "-GameModeLabel", "-GameModeTimerLabel", "-ModeCountdown", "-Results", "-GoLabel",
 		"-PlayerUpdateLabel", "-MenuButtonMultiplayer", "-CameraButtonMultiplayer", "-GarageButtonMultiplayer"
 	};
 
-	static readonly string[] upgradeParts = { "-Purchased", "Cost#L", "BuyButton1#B", "BuyButton2#B", "BuyButton3#B", "BuyButton4#B", "BuyButton5#B" };
+	static readonly string[] upgradeParts = { "-Purchased#L=Purchased", "Cost#L", "BuyButton1#B", "BuyButton2#B", "BuyButton3#B", "BuyButton4#B", "BuyButton5#B" };
 
 	static readonly string[] threeWheelerModel = {
 		"black", "blinkerleft", "blinkerright", "body", "doorleft", "doorright", "exhaust", "front", "front2", "frontbumper", "gray",
@@ -49,6 +51,8 @@ public static class Scene
 	// Makes each name of the path that is not there yet, and returns the last.
 	public static GameObject Make (Transform parent, string path) {
 		GameObject go = null;
+		string[] pathAndText = path.Split('=');
+		path = pathAndText[0];
 		foreach ( string part in path.Split('/') ) {
 			string[] nameAndParts = part.TrimStart('-').Split('#');
 			Transform found = parent ? parent.Find(nameAndParts[0]) : null;
@@ -71,6 +75,9 @@ public static class Scene
 				go.AddComponent<Renderer>().materials = widgets.Contains("R2") ? new[] { new Material(), new Material() } : new[] { new Material() };
 			}
 			parent = go.transform;
+		}
+		if ( pathAndText.Length > 1 ) {
+			go.GetComponent<UILabel>().text = pathAndText[1];
 		}
 		return go;
 	}
@@ -105,10 +112,9 @@ public static class Scene
 		foreach ( string path in ngui ) {
 			Make(root.transform, path);
 		}
-		root.transform.Find("Stats").Find("StatsLabel1").GetComponent<UILabel>().text = "Favourite Vehicle:\nRWD Car";
 		foreach ( string popup in new[] { "AppearancePopup/UpgradeList/Scroll View/BasicPaint/", "TuningPopup/UpgradeList/Scroll View/" } ) {
 			string[] lines = popup.StartsWith("Appearance") ? new[] { "" } : new[] { "TopSpeed/", "Acceleration/", "Handling/", "Brakes/" };
-			string[] parts = popup.StartsWith("Appearance") ? new[] { "-Purchased", "-Tip", "Cost#L", "BuyButton" } : upgradeParts;
+			string[] parts = popup.StartsWith("Appearance") ? new[] { "-Purchased#L=Purchased", "-Tip#L=Tip: the paint button in the garage changes the colour", "Cost#L", "BuyButton" } : upgradeParts;
 			foreach ( string line in lines ) {
 				foreach ( string part in parts ) {
 					Make(root.transform, "OnlineGarage/" + popup + line + part);
