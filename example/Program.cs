@@ -49,7 +49,7 @@ public static class Program
 		}
 	}
 
-	public static string Screen () {
+	static string Screen () {
 		StringBuilder screen = new StringBuilder("-- screen --\n");
 		Transform root = GameObject.FindGameObjectWithTag("NGUI").transform;
 		for ( int i = 0; i < root.childCount; i++ ) {
