@@ -112,13 +112,12 @@ public static class Scene
 		foreach ( string path in ngui ) {
 			Make(root.transform, path);
 		}
-		foreach ( string popup in new[] { "AppearancePopup/UpgradeList/Scroll View/BasicPaint/", "TuningPopup/UpgradeList/Scroll View/" } ) {
-			string[] lines = popup.StartsWith("Appearance") ? new[] { "" } : new[] { "TopSpeed/", "Acceleration/", "Handling/", "Brakes/" };
-			string[] parts = popup.StartsWith("Appearance") ? new[] { "-Purchased#L=Purchased", "-Tip#L=Tip: the paint button in the garage changes the colour", "Cost#L", "BuyButton" } : upgradeParts;
-			foreach ( string line in lines ) {
-				foreach ( string part in parts ) {
-					Make(root.transform, "OnlineGarage/" + popup + line + part);
-				}
+		foreach ( string part in new[] { "-Purchased#L=Purchased", "-Tip#L=Tip: the paint button in the garage changes the colour", "Cost#L", "BuyButton" } ) {
+			Make(root.transform, "OnlineGarage/AppearancePopup/UpgradeList/Scroll View/BasicPaint/" + part);
+		}
+		foreach ( string line in new[] { "TopSpeed", "Acceleration", "Handling", "Brakes" } ) {
+			foreach ( string part in upgradeParts ) {
+				Make(root.transform, "OnlineGarage/TuningPopup/UpgradeList/Scroll View/" + line + "/" + part);
 			}
 		}
 

@@ -90,13 +90,7 @@ namespace UnityEngine
 			if ( !Alive(o) ) {
 				return;
 			}
-			GameObject go = o as GameObject;
-			if ( go == null ) {
-				Component c = (Component)o;
-				c.gameObject.components.Remove(c);
-				c.destroyed = true;
-				return;
-			}
+			GameObject go = (GameObject)o;
 			if ( go.transform.parent != null ) {
 				go.transform.parent.children.Remove(go.transform);
 			}
