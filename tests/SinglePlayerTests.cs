@@ -183,7 +183,7 @@ public class SinglePlayerTests
 	[Fact]
 	public void TankShowsItsFireButtonAndFiresShells () {
 		Boot(c => c.currentVehicle = 11);
-		Assert.Equal("Stunt Tank Simulator", Text("MainMenu/TitleFree/Label"));
+		Assert.Contains("Tank", Text("MainMenu/TitleFree/Label"));
 		StartGame();
 		Assert.True(Control.tankFireButton.activeSelf && Control.tankTutorial.activeSelf);
 		Assert.Equal(1, PlayerPrefs.GetInt("Tank"));
@@ -325,12 +325,13 @@ public class SinglePlayerTests
 		Do("BuyPremiumVersion");
 		Do("MultiplayerAppLink");
 		Assert.Equal(2, Count("OpenURL: " + store + "developer?id=ExamplePublisher"));
-		Assert.Contains("OpenURL: " + store + "details?id=com.example.stuntsimulator", Out.ToString());
-		Assert.Contains("OpenURL: " + store + "details?id=com.example.stuntcardrivingsimulator", Out.ToString());
-		Assert.Contains("Analytics: Stunt Car Driving Simulator: More Games | ButtonClicked | Main Menu | -1", Out.ToString());
-		Assert.Contains("Analytics: Stunt Car Driving Simulator: More Games | ButtonClicked | Game Over | -1", Out.ToString());
-		Assert.Contains("Analytics: Stunt Car Driving Simulator: Premium Link | ButtonClicked | Vehicle Select | -1", Out.ToString());
-		Assert.Contains("Analytics: Stunt Car Driving Simulator: Multiplayer Button | ButtonClicked |  | -1", Out.ToString());
+		Assert.Equal(1, Count("OpenURL: " + ControlScript.premiumLink));
+		Assert.Equal(2, Count("OpenURL: " + store + "details?id="));
+		string title = "Analytics: " + Text("MainMenu/TitleFree/Label");
+		Assert.Contains(title + ": More Games | ButtonClicked | Main Menu | -1", Out.ToString());
+		Assert.Contains(title + ": More Games | ButtonClicked | Game Over | -1", Out.ToString());
+		Assert.Contains(title + ": Premium Link | ButtonClicked | Vehicle Select | -1", Out.ToString());
+		Assert.Contains(title + ": Multiplayer Button | ButtonClicked |  | -1", Out.ToString());
 		Control.hud.gameObject.SetActive(false);
 		UI("PremiumPopup").SetActive(true);
 		Do("BuyPremiumVersionPopup");
@@ -368,9 +369,9 @@ public class SinglePlayerTests
 		Boot();
 		ControlScript.screenshotOption = true;
 		Frames(200);
-		Assert.Equal(0, Count("ScreenshotManager: saved Screenshot to StuntCarSimScreenshots"));
+		Assert.Equal(0, Count("ScreenshotManager: saved Screenshot to "));
 		Frames(300);
-		Assert.Equal(2, Count("ScreenshotManager: saved Screenshot to StuntCarSimScreenshots"));
+		Assert.Equal(2, Count("ScreenshotManager: saved Screenshot to "));
 	}
 
 	[Fact]

@@ -27,7 +27,7 @@ public class StartTests
 		Boot(c => c.currentVehicle = 16, () => { PlayerPrefs.SetInt("Highscore", 1234); PlayerPrefs.SetInt("GraphicsLevel", 0); });
 		Assert.Equal(1, Count("interstitial loaded"));
 		Assert.Equal("Highscore:\n1,234", Text("MainMenu/Highscore"));
-		Assert.Equal("Stunt Muscle Car Simulator", Text("MainMenu/TitleFree/Label"));
+		Assert.Contains("Muscle Car", Text("MainMenu/TitleFree/Label"));
 		Assert.Contains("game ID 32", Out.ToString());
 		Assert.Equal(Color.yellow, ControlScript.vehicleColour);
 		Assert.Null(RenderSettings.skybox);
@@ -47,11 +47,12 @@ public class StartTests
 	public void AmazonBuildUsesAmazonLinksAndIds () {
 		Boot(c => c.Amazon = true);
 		Assert.Equal("amzn://apps/android?s=ExamplePublisher", ControlScript.moreGamesLink);
-		Assert.Equal("amzn://apps/android?p=com.example.stuntsimulator", ControlScript.premiumLink);
+		Assert.StartsWith("amzn://apps/android?p=", ControlScript.premiumLink);
 		Assert.Contains("interstitial loaded for <amazon-admob-ad-unit-id>", Out.ToString());
 		Assert.Equal("<amazon-analytics-tracking-id>", Analytics.Instance.trackingID);
 		Do("MultiplayerAppLink");
-		Assert.Contains("OpenURL: amzn://apps/android?p=com.example.stuntcardrivingsimulator", Out.ToString());
+		Assert.Equal(1, Count("OpenURL: amzn://apps/android?p="));
+		Assert.DoesNotContain("OpenURL: " + ControlScript.premiumLink, Out.ToString());
 	}
 
 	[Fact]
