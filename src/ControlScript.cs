@@ -227,14 +227,14 @@ public class ControlScript : MonoBehaviour
 	/// </summary>
 	private void OnEnable()
 	{
-		if ( !premiumVersion ) {
+		if ( !premiumVersionToggle ) {
 			MoreGamers.OnBannerReceived += HandleBannerReceived;
 		}
 	}
 
 	private void OnDisable()
 	{
-		if ( !premiumVersion ) {
+		if ( !premiumVersionToggle ) {
 			MoreGamers.OnBannerReceived -= HandleBannerReceived;
 		}
 	}
@@ -267,9 +267,10 @@ public class ControlScript : MonoBehaviour
 		((Analytics)ga).appName = AnalyticsApp();
 		((Analytics)ga).appVersion = AppVersion;
 
-		// The inspector vehicle is copied to the static field, and line 278 copies it back. That
-		// keeps both the same for the title and colour choices below.
-		currentVehicleStatic = currentVehicle;
+		// The inspector vehicle is copied to the static field, and the static is copied back below.
+		// That keeps both the same for the title and colour choices below. A respawn keeps the
+		// static, so the vehicle that was played spawns again.
+		if ( !respawning ) { currentVehicleStatic = currentVehicle; }
 
 		GameThrive.Init("<gamethrive-app-id>", "<google-project-number>", HandleNotification);
 		if ( !PlayerPrefs.HasKey("Notifications") ) {

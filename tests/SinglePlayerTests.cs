@@ -262,6 +262,16 @@ public class SinglePlayerTests
 		Assert.True(Shown("InGame") && !Shown("MainMenu"));
 		Assert.Equal(0, Vehicle().damage);
 		Assert.Equal(2, PlayerPrefs.GetInt("RWDCar"));
+		// The premium edition respawns the vehicle that was chosen, not the inspector's.
+		Boot(c => c.premiumVersionToggle = true);
+		Do("VehicleSelect");
+		Do("VehicleSelectRight");
+		Do("StartGame");
+		Vehicle().damage = 1;
+		Send("Respawn");
+		Frames();
+		Assert.Equal(2, PlayerPrefs.GetInt("Bike"));
+		Assert.Equal(0, PlayerPrefs.GetInt("RWDCar"));
 	}
 
 	[Fact]
