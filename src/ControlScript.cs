@@ -259,13 +259,13 @@ public class ControlScript : MonoBehaviour
 		PlayerPrefs.SetString("Notifications", "Disabled");
 
 		// Analytics
-		Component ga = GameObject.Find("MoreGamers Listener").GetComponent<Analytics>(); 
+		Analytics ga = GameObject.Find("MoreGamers Listener").GetComponent<Analytics>(); 
 		if ( !ga ) {
 			ga = GameObject.Find ("MoreGamers Listener").AddComponent <Analytics>();
 		}
-		((Analytics)ga).trackingID = AnalyticsID();
-		((Analytics)ga).appName = AnalyticsApp();
-		((Analytics)ga).appVersion = AppVersion;
+		ga.trackingID = AnalyticsID();
+		ga.appName = AnalyticsApp();
+		ga.appVersion = AppVersion;
 
 		// The inspector vehicle is copied to the static field, and the static is copied back below.
 		// That keeps both the same for the title and colour choices below. A respawn keeps the
@@ -457,7 +457,7 @@ public class ControlScript : MonoBehaviour
 			}
 
 
-			((Analytics)ga).newLevelAnalyticsEventPrefix = MoreGamersLabel.text;
+			ga.newLevelAnalyticsEventPrefix = MoreGamersLabel.text;
 
 			GameObject.FindGameObjectWithTag("NGUI").transform.Find("GameOver").transform.Find("RetryButton").gameObject.SetActive(false);
 			GameObject.FindGameObjectWithTag("NGUI").transform.Find("GameOver").transform.Find("RetryButtonFree").gameObject.SetActive(true);
@@ -1778,7 +1778,7 @@ public class ControlScript : MonoBehaviour
 			link = "amzn://apps/android?p=com.example.stuntcardrivingsimulator";
 		}
 		Application.OpenURL(link);
-		Analytics.gua.sendEventHit(Analytics.Instance.newLevelAnalyticsEventPrefix + ": Multiplayer Button", "ButtonClicked", (string)null, -1);
+		Analytics.gua.sendEventHit(Analytics.Instance.newLevelAnalyticsEventPrefix + ": Multiplayer Button", "ButtonClicked", null, -1);
 	}
 
 	private void MoreGamesMainMenu () {
