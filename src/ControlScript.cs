@@ -1111,9 +1111,6 @@ public class ControlScript : MonoBehaviour
 		ApplyColour();
 		ShowVehicleStats(label.text);
 		RefreshColourButton();
-		UILabel ModeLabel = GameObject.FindGameObjectWithTag("NGUI").transform.Find("VehicleSelect").transform.Find("ModeButton").transform.Find("Label").GetComponent<UILabel>();
-		UILabel HelpLabel = GameObject.FindGameObjectWithTag("NGUI").transform.Find("VehicleSelect").transform.Find("ModeHelp").transform.Find("Label").GetComponent<UILabel>();
-		UISprite HelpSprite = GameObject.FindGameObjectWithTag("NGUI").transform.Find("VehicleSelect").transform.Find("ModeHelp").GetComponent<UISprite>();
 		GameObject.FindGameObjectWithTag("NGUI").transform.Find("OnlineGarage").transform.Find("UpgradesLocked").gameObject.SetActive(false);
 		GameObject.FindGameObjectWithTag("NGUI").transform.Find("OnlineGarage").transform.Find("PadlockBG").gameObject.SetActive(false);
 	}
