@@ -408,8 +408,8 @@ public class ControlScript : MonoBehaviour
 			RenderSettings.skybox = null;
 			realSky.gameObject.SetActive(true);
 		}
-		UILabel label1 = GameObject.FindGameObjectWithTag("NGUI").transform.Find("MainMenu").transform.Find("Highscore").GetComponent<UILabel>();
-		label1.text = "Highscore:\n" + PlayerPrefs.GetInt("Highscore").ToString("n0");
+		UILabel HighscoreLabel = GameObject.FindGameObjectWithTag("NGUI").transform.Find("MainMenu").transform.Find("Highscore").GetComponent<UILabel>();
+		HighscoreLabel.text = "Highscore:\n" + PlayerPrefs.GetInt("Highscore").ToString("n0");
 		if( !PlayerPrefs.HasKey("UpdatesPopup") ){
 			PlayerPrefs.SetString("UpdatesPopup", "1.0");
 		}
@@ -614,14 +614,14 @@ public class ControlScript : MonoBehaviour
 							// truncated to int when stored. For example, 1234.9 total is saved as
 							// 1234 and only counts if it is greater than the stored highscore.
 							float totalScore = newVehicleScript.score + newVehicleScript.survivalTime;
-							UILabel label1 = GameObject.FindGameObjectWithTag("NGUI").transform.Find("GameOver").transform.Find("TotalScoreText").transform.Find("Label").GetComponent<UILabel>();
-							label1.text = "Total Score:\n" + totalScore.ToString("n0");
+							UILabel TotalScoreLabel = GameObject.FindGameObjectWithTag("NGUI").transform.Find("GameOver").transform.Find("TotalScoreText").transform.Find("Label").GetComponent<UILabel>();
+							TotalScoreLabel.text = "Total Score:\n" + totalScore.ToString("n0");
 							if( totalScore > PlayerPrefs.GetInt("Highscore") ){
 								PlayerPrefs.SetInt("Highscore", (int)totalScore);
 							}
 
-							UILabel label2 = GameObject.FindGameObjectWithTag("NGUI").transform.Find("GameOver").transform.Find("HighScoreText").transform.Find("Label").GetComponent<UILabel>();
-							label2.text = "HighScore:\n" + PlayerPrefs.GetInt("Highscore").ToString("n0");
+							UILabel HighscoreLabel = GameObject.FindGameObjectWithTag("NGUI").transform.Find("GameOver").transform.Find("HighScoreText").transform.Find("Label").GetComponent<UILabel>();
+							HighscoreLabel.text = "HighScore:\n" + PlayerPrefs.GetInt("Highscore").ToString("n0");
 							
 							newVehicleScript.GasPedalOff();
 							newVehicleScript.BrakePedalOff();
