@@ -1214,70 +1214,70 @@ public class ControlScript : MonoBehaviour
 	}
 
 	private void ShowVehicleStats(string vehicleName) {
-		UILabel statsLabel1 = GameObject.FindGameObjectWithTag("NGUI").transform.Find("OnlineGarage").transform.Find("VehicleStats").transform.Find("Scroll View").transform.Find("Acceleration").GetComponent<UILabel>();
-		UILabel statsLabel2 = GameObject.FindGameObjectWithTag("NGUI").transform.Find("OnlineGarage").transform.Find("VehicleStats").transform.Find("Scroll View").transform.Find("TopSpeed").GetComponent<UILabel>();
-		UILabel statsLabel3 = GameObject.FindGameObjectWithTag("NGUI").transform.Find("OnlineGarage").transform.Find("VehicleStats").transform.Find("Scroll View").transform.Find("Handling").GetComponent<UILabel>();
-		int statsText1 = 0;
-		int statsText2 = 0;
-		int statsText3 = 0;
+		UILabel accelerationLabel = GameObject.FindGameObjectWithTag("NGUI").transform.Find("OnlineGarage").transform.Find("VehicleStats").transform.Find("Scroll View").transform.Find("Acceleration").GetComponent<UILabel>();
+		UILabel topSpeedLabel = GameObject.FindGameObjectWithTag("NGUI").transform.Find("OnlineGarage").transform.Find("VehicleStats").transform.Find("Scroll View").transform.Find("TopSpeed").GetComponent<UILabel>();
+		UILabel handlingLabel = GameObject.FindGameObjectWithTag("NGUI").transform.Find("OnlineGarage").transform.Find("VehicleStats").transform.Find("Scroll View").transform.Find("Handling").GetComponent<UILabel>();
+		int acceleration = 0;
+		int topSpeed = 0;
+		int handling = 0;
 		if ( vehicleName == "RWD Car" ) {
-			statsText1 = 4;
-			statsText2 = 5;
-			statsText3 = 5;
+			acceleration = 4;
+			topSpeed = 5;
+			handling = 5;
 		}
 		if ( vehicleName == "Bike" ) {
-			statsText1 = 7;
-			statsText2 = 7;
-			statsText3 = 8;
+			acceleration = 7;
+			topSpeed = 7;
+			handling = 8;
 		}
 		if ( vehicleName == "MonoBike" ) {
-			statsText1 = 5;
-			statsText2 = 2;
-			statsText3 = 6;
+			acceleration = 5;
+			topSpeed = 2;
+			handling = 6;
 		}
 		if ( vehicleName == "Limo" ) {
-			statsText1 = 3;
-			statsText2 = 5;
-			statsText3 = 4;
+			acceleration = 3;
+			topSpeed = 5;
+			handling = 4;
 		}
 		if ( vehicleName == "Mini" ) {
-			statsText1 = 6;
-			statsText2 = 4;
-			statsText3 = 6;
+			acceleration = 6;
+			topSpeed = 4;
+			handling = 6;
 		}
 		if ( vehicleName == "Monster Truck" ) {
-			statsText1 = 5;
-			statsText2 = 3;
-			statsText3 = 3;
+			acceleration = 5;
+			topSpeed = 3;
+			handling = 3;
 		}
 		if ( vehicleName == "Tank" ) {
-			statsText1 = 4;
-			statsText2 = 3;
-			statsText3 = 6;
+			acceleration = 4;
+			topSpeed = 3;
+			handling = 6;
 		}
 		if ( vehicleName == "3 Wheeler" ) {
-			statsText1 = 4;
-			statsText2 = 4;
-			statsText3 = 5;
+			acceleration = 4;
+			topSpeed = 4;
+			handling = 5;
 		}
 		if ( vehicleName == "Racer" ) {
-			statsText1 = 10;
-			statsText2 = 9;
-			statsText3 = 8;
+			acceleration = 10;
+			topSpeed = 9;
+			handling = 8;
 		}
 		if ( vehicleName == "Muscle Car" ) {
-			statsText1 = 5;
-			statsText2 = 6;
-			statsText3 = 5;
+			acceleration = 5;
+			topSpeed = 6;
+			handling = 5;
 		}
 		if ( vehicleName == "Sports Car" ) {
-			statsText1 = 6;
-			statsText2 = 8;
-			statsText3 = 6;
+			acceleration = 6;
+			topSpeed = 8;
+			handling = 6;
 		}
-		statsLabel1.text = "Acceleration: " + statsText1;
-		statsLabel2.text = "Top Speed: " + statsText2;
-		statsLabel3.text = "Handling: " + statsText3;
+		accelerationLabel.text = "Acceleration: " + acceleration;
+		topSpeedLabel.text = "Top Speed: " + topSpeed;
+		handlingLabel.text = "Handling: " + handling;
 	}
 
 	public void BuyVehicle () {
