@@ -1857,45 +1857,45 @@ public class ControlScript : MonoBehaviour
 		// Only a strictly greater count replaces the current favourite, so ties keep the earlier
 		// vehicle. If RWDCar stays the highest, the label is not changed here and shows what the
 		// scene has.
-		int tempFavVehicle = PlayerPrefs.GetInt("RWDCar");
-		if ( PlayerPrefs.GetInt("Bike") > tempFavVehicle ) {
-			tempFavVehicle = PlayerPrefs.GetInt("Bike");
+		int favouriteCount = PlayerPrefs.GetInt("RWDCar");
+		if ( PlayerPrefs.GetInt("Bike") > favouriteCount ) {
+			favouriteCount = PlayerPrefs.GetInt("Bike");
 			StatsLabel1.text = "Favourite Vehicle:\nBike";
 		}
-		if ( PlayerPrefs.GetInt("MonoBike") > tempFavVehicle ) {
-			tempFavVehicle = PlayerPrefs.GetInt("MonoBike");
+		if ( PlayerPrefs.GetInt("MonoBike") > favouriteCount ) {
+			favouriteCount = PlayerPrefs.GetInt("MonoBike");
 			StatsLabel1.text = "Favourite Vehicle:\nMonoBike";
 		}
-		if ( PlayerPrefs.GetInt("Limo") > tempFavVehicle ) {
-			tempFavVehicle = PlayerPrefs.GetInt("Limo");
+		if ( PlayerPrefs.GetInt("Limo") > favouriteCount ) {
+			favouriteCount = PlayerPrefs.GetInt("Limo");
 			StatsLabel1.text = "Favourite Vehicle:\nLimo";
 		}
-		if ( PlayerPrefs.GetInt("Mini") > tempFavVehicle ) {
-			tempFavVehicle = PlayerPrefs.GetInt("Mini");
+		if ( PlayerPrefs.GetInt("Mini") > favouriteCount ) {
+			favouriteCount = PlayerPrefs.GetInt("Mini");
 			StatsLabel1.text = "Favourite Vehicle:\nMini";
 		}
-		if ( PlayerPrefs.GetInt("MonsterTruck") > tempFavVehicle ) {
-			tempFavVehicle = PlayerPrefs.GetInt("MonsterTruck");
+		if ( PlayerPrefs.GetInt("MonsterTruck") > favouriteCount ) {
+			favouriteCount = PlayerPrefs.GetInt("MonsterTruck");
 			StatsLabel1.text = "Favourite Vehicle:\nMonster Truck";
 		}
-		if ( PlayerPrefs.GetInt("Tank") > tempFavVehicle ) {
-			tempFavVehicle = PlayerPrefs.GetInt("Tank");
+		if ( PlayerPrefs.GetInt("Tank") > favouriteCount ) {
+			favouriteCount = PlayerPrefs.GetInt("Tank");
 			StatsLabel1.text = "Favourite Vehicle:\nTank";
 		}
-		if ( PlayerPrefs.GetInt("3Wheeler") > tempFavVehicle ) {
-			tempFavVehicle = PlayerPrefs.GetInt("3Wheeler");
+		if ( PlayerPrefs.GetInt("3Wheeler") > favouriteCount ) {
+			favouriteCount = PlayerPrefs.GetInt("3Wheeler");
 			StatsLabel1.text = "Favourite Vehicle:\n3 Wheeler";
 		}
-		if ( PlayerPrefs.GetInt("Racer") > tempFavVehicle ) {
-			tempFavVehicle = PlayerPrefs.GetInt("Racer");
+		if ( PlayerPrefs.GetInt("Racer") > favouriteCount ) {
+			favouriteCount = PlayerPrefs.GetInt("Racer");
 			StatsLabel1.text = "Favourite Vehicle:\nRacer";
 		}
-		if ( PlayerPrefs.GetInt("MuscleCar") > tempFavVehicle ) {
-			tempFavVehicle = PlayerPrefs.GetInt("MuscleCar");
+		if ( PlayerPrefs.GetInt("MuscleCar") > favouriteCount ) {
+			favouriteCount = PlayerPrefs.GetInt("MuscleCar");
 			StatsLabel1.text = "Favourite Vehicle:\nMuscle Car";
 		}
-		if ( PlayerPrefs.GetInt("SportsCar") > tempFavVehicle ) {
-			tempFavVehicle = PlayerPrefs.GetInt("SportsCar");
+		if ( PlayerPrefs.GetInt("SportsCar") > favouriteCount ) {
+			favouriteCount = PlayerPrefs.GetInt("SportsCar");
 			StatsLabel1.text = "Favourite Vehicle:\nSports Car";
 		}
 		UILabel StatsLabel2 = GameObject.FindGameObjectWithTag("NGUI").transform.Find("Stats").transform.Find("CoinWins").GetComponent<UILabel>();
